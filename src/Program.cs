@@ -1,0 +1,85 @@
+using STR;
+using System;
+using System.IO;
+
+namespace STR_ReadExcel
+{
+    class Program
+    {
+        static void Main(string[] args)
+        {
+            bool postImport = true;
+            // Passing "1" as the first argument skips the database load; any other value or no
+            // argument keeps it on.
+            if (args.Length>0 && args[0] == "1")
+            {
+                postImport = false;
+            }
+
+            string[] excelFiles = STRProc.GetValidFilesOnly(Directory.GetFiles(STRConfig.root));
+            Console.WriteLine(excelFiles.Length +" number of valid files found on "+ STRConfig.root);
+            // The count is appended to logtext.txt, resolved from the working directory, so each
+            // run adds a line rather than replacing the file.
+            File.AppendAllText("logtext.txt", excelFiles.Length + " number of valid files found on " +STRConfig.root + System.Environment.NewLine);
+            if (excelFiles.Length > 0)
+            {
+                var results = STRProc.ProcessEachSegmentByFile(excelFiles);
+                foreach (var fileProc in results)
+                {
+                    Console.WriteLine("Processing {0}", fileProc.Filename);
+                    // The reported name is replaced with the part of the path from the filename
+                    // pattern onward, so that the archive name keeps the pattern prefix.
+                    fileProc.Filename = GetFileName(fileProc.FilePath);
+
+                    if (fileProc.IsFailed)
+                    {
+                        Console.WriteLine("     File Processing failed {0}", fileProc.Filename);
+                    }
+                    else
+                    {
+                        Console.WriteLine("     File Processing success {0} moving to {1}", fileProc.Filename, STRConfig.fileSuccessDestination);
+                        // When a file of that name is already archived, hour, minute and second
+                        // are appended on a 12-hour clock, e.g. report.xlsx.031542; two runs
+                        // twelve hours apart can still give the same name.
+                        if (File.Exists(STRConfig.fileSuccessDestination+ fileProc.Filename))
+                        {
+
+                            HelperMethods.MoveWithReplace(fileProc.FilePath, STRConfig.fileSuccessDestination + fileProc.Filename +"."+ DateTime.Now.ToString("hhmmss"));
+                            
+                        }
+                        else
+                        {
+                            HelperMethods.MoveWithReplace(fileProc.FilePath, STRConfig.fileSuccessDestination + fileProc.Filename);
+                        }
+
+                    }
+
+
+                }
+            }
+            else
+            {
+                Console.WriteLine("No Valid files found");
+            }
+
+            // The database step runs even when no valid files were found or every file failed.
+            if (postImport)
+            {
+                InitializeDB.isDBReady();
+                CSVToSQL.PushCSVToDB();
+            }
+        }
+
+        public static string GetFileName(string file)
+        {
+            //entering function assumption is that the file has passed validation which means it has the appropriate filename structure.
+            int start = file.IndexOf(STRConfig.filenameStructure);
+            // Length from the pattern to the end; for "C:\STR\EvvoVia_a.xlsx" with the pattern at
+            // 7 this is 22 - 7 = 15. If the pattern were absent, start would be -1 and Substring
+            // would throw.
+            int len = file.Length - start;
+            
+            return file.Substring(start, len);
+        }
+    }
+}
