@@ -39,12 +39,11 @@ namespace STR_ReadExcel
                     {
                         Console.WriteLine("     File Processing success {0} moving to {1}", fileProc.Filename, STRConfig.fileSuccessDestination);
                         // When a file of that name is already archived, hour, minute and second
-                        // are appended on a 12-hour clock, e.g. report.xlsx.031542; two runs
-                        // twelve hours apart can still give the same name.
+                        // are appended on a 24-hour clock, e.g. report.xlsx.151542.
                         if (File.Exists(STRConfig.fileSuccessDestination+ fileProc.Filename))
                         {
 
-                            HelperMethods.MoveWithReplace(fileProc.FilePath, STRConfig.fileSuccessDestination + fileProc.Filename +"."+ DateTime.Now.ToString("hhmmss"));
+                            HelperMethods.MoveWithReplace(fileProc.FilePath, STRConfig.fileSuccessDestination + fileProc.Filename +"."+ DateTime.Now.ToString("HHmmss"));
                             
                         }
                         else

@@ -5,16 +5,22 @@ namespace STR_ReadExcel
 {
 
 
-    public class StrConfigdisabled
+    public class STRConfig
     {
         //source folder to import files from.
-        public static string sourceFolder = @"C:\STR";
+        public static string root = @"C:\STR";
 
         //filename pattern to process.
         public static string filenameStructure = @"EvvoVia_";
 
         //file destination post processing. DO NOT FORGET TO LEAVE TRAILING SLASH
-        public static string postProcDestination = @"";
+        public static string fileSuccessDestination = @"";
+
+        //worksheet row holding the date header above each value column.
+        public static int dateRow = 8;
+
+        //SQLite database the CSV rows are loaded into.
+        public static string connectionString = @"Data Source=STR.db";
 
         //configuring Excel Data range
 
