@@ -11,14 +11,20 @@ using Xunit;
 
 namespace STR.Tests
 {
-    public class ProgramTests
+    public class ProgramTests : IDisposable
     {
+        readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+
         public ProgramTests()
         {
-            SqliteConnection.ClearAllPools();
-            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(Path.Combine(folder, STRConfig.root));
             Directory.SetCurrentDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            SqliteConnection.ClearAllPools();
+            Directory.Delete(folder, true);
         }
 
         // Writes the six sheets with dates in row 8 from 2026-03-01 + seed (column G) and value row * 100 + column + seed.
