@@ -2,6 +2,7 @@ using ClosedXML.Excel;
 using Microsoft.Data.Sqlite;
 using STR_ReadExcel;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -61,11 +62,15 @@ namespace STR.Tests
                 connection.Open();
                 SqliteCommand command = connection.CreateCommand();
                 command.CommandText = "SELECT Location, Date, Value FROM " + table;
+                List<string> rows = new List<string>();
                 using (SqliteDataReader reader = command.ExecuteReader())
                 {
-                    return Enumerable.Range(0, int.MaxValue).TakeWhile(i => reader.Read())
-                        .Select(i => reader.GetString(0) + "|" + reader.GetString(1) + "|" + reader.GetDouble(2)).ToArray();
+                    while (reader.Read())
+                    {
+                        rows.Add(reader.GetString(0) + "|" + reader.GetString(1) + "|" + reader.GetDouble(2));
+                    }
                 }
+                return rows.ToArray();
             }
         }
 
