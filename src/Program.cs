@@ -38,12 +38,12 @@ namespace STR_ReadExcel
                     else
                     {
                         Console.WriteLine("     File Processing success {0} moving to {1}", fileProc.Filename, STRConfig.fileSuccessDestination);
-                        // When a file of that name is already archived, hour, minute and second
-                        // are appended on a 24-hour clock, e.g. report.xlsx.151542.
+                        // When a file of that name is already archived, the date and the time on a
+                        // 24-hour clock are appended, e.g. report.xlsx.20260315151542.
                         if (File.Exists(STRConfig.fileSuccessDestination+ fileProc.Filename))
                         {
 
-                            HelperMethods.MoveWithReplace(fileProc.FilePath, STRConfig.fileSuccessDestination + fileProc.Filename +"."+ DateTime.Now.ToString("HHmmss"));
+                            HelperMethods.MoveWithReplace(fileProc.FilePath, STRConfig.fileSuccessDestination + fileProc.Filename +"."+ DateTime.Now.ToString("yyyyMMddHHmmss"));
                             
                         }
                         else

@@ -91,7 +91,7 @@ namespace STR.Tests
         }
 
         [Fact]
-        public void Archive_KeepsEarlierArchiveAndAddsHourMinuteSecond()
+        public void Archive_KeepsEarlierArchiveAndAddsDateAndTime()
         {
             MakeWorkbook("EvvoVia_a.xlsx", 0);
             File.WriteAllText("EvvoVia_a.xlsx", "earlier archive");
@@ -102,8 +102,8 @@ namespace STR.Tests
             Assert.Empty(Directory.GetFiles(STRConfig.root));
             Assert.Equal("earlier archive", File.ReadAllText("EvvoVia_a.xlsx"));
             string archived = Directory.GetFiles(".", "EvvoVia_a.xlsx*").Select(Path.GetFileName).Single(f => f != "EvvoVia_a.xlsx");
-            Assert.Matches(@"^EvvoVia_a\.xlsx\.[0-9]{6}$", archived);
-            Assert.Contains(archived.Substring(15, 2), new[] { before.ToString("HH"), DateTime.Now.ToString("HH") });
+            Assert.Matches(@"^EvvoVia_a\.xlsx\.[0-9]{14}$", archived);
+            Assert.Contains(archived.Substring(15, 10), new[] { before.ToString("yyyyMMddHH"), DateTime.Now.ToString("yyyyMMddHH") });
         }
 
         [Fact]
