@@ -73,12 +73,9 @@ namespace STR_ReadExcel
         {
             //entering function assumption is that the file has passed validation which means it has the appropriate filename structure.
             int start = file.IndexOf(STRConfig.filenameStructure);
-            // Length from the pattern to the end; for "C:\STR\EvvoVia_a.xlsx" with the pattern at
-            // 7 this is 22 - 7 = 15. If the pattern were absent, start would be -1 and Substring
-            // would throw.
-            int len = file.Length - start;
             
-            return file.Substring(start, len);
+            // If the pattern were absent, start would be -1 and Substring would throw.
+            return file.Substring(start);
         }
     }
 }
