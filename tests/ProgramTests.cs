@@ -28,7 +28,7 @@ namespace STR.Tests
             Directory.Delete(folder, true);
         }
 
-        // Writes the six sheets with dates in row 8 from 2026-03-01 + seed (column G) and value row * 100 + column + seed.
+        // Writes the six sheets with dates in the date row from 2026-03-01 + seed (column G) and value row * 100 + column + seed.
         static void MakeWorkbook(string name, int seed, int sheetCount = 6)
         {
             using (XLWorkbook workbook = new XLWorkbook())
@@ -38,8 +38,8 @@ namespace STR.Tests
                     IXLWorksheet worksheet = workbook.AddWorksheet(sheet.Name);
                     for (int column = 7; column <= 15; column++)
                     {
-                        worksheet.Cell(8, column).Value = new DateTime(2026, 3, 1).AddDays(seed + column - 7);
-                        worksheet.Cell(8, column).Style.DateFormat.Format = "yyyy-MM-dd";
+                        worksheet.Cell(STRConfig.dateRow, column).Value = new DateTime(2026, 3, 1).AddDays(seed + column - 7);
+                        worksheet.Cell(STRConfig.dateRow, column).Style.DateFormat.Format = "yyyy-MM-dd";
                         for (int row = 9; row <= 21; row++)
                         {
                             worksheet.Cell(row, column).Value = row * 100 + column + seed;
